@@ -19,7 +19,7 @@ namespace torneTec.MeasureDataManagementInternalLib {
     MeasureDataManagement,
     _MeasureDataManagementEvents_Event,
     torneTec.DSMDMInterfacesLib.IMDMeasurementBookmarks,
-    torneTec.DSMDMInterfacesLib.IMDMeasureDataPoolAccess,
+    IMDMeasureDataPoolAccess,
     torneTec.CmnDSMDMInterfacesLib.IDSMeasurementBookmarks,
     IMDComponentComBridge {
     

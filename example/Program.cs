@@ -1,5 +1,6 @@
 namespace torneTec.MeasureDataManagementInternalLib.Example {
   using System;
+  using System.Collections.Generic;
   using System.IO;
   using System.Runtime.InteropServices;
   using torneTec.CmnDSMDMInterfacesLib;
@@ -50,7 +51,7 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       try {
         action();
       } catch (Exception e) {
-        Console.WriteLine("{0} failed: {1}", what, e.Message);
+        Console.WriteLine("{0} failed: {1} 0x{2:X8} {3}", what, e.GetType().Name, e.HResult, e.Message);
       }
     }
     
@@ -116,14 +117,15 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       // J10 bookmark collection, J11 selection, J12 bookmarks bridge, on the measurement opened last
       IMDBookmarksBridge bridge = (IMDBookmarksBridge)component;
       bridge.ResetBookmarkCounter();
+      Dictionary<object, string> titles = new Dictionary<object, string>();
       for (int i = 8; i < args.Length; i++) {
-        bridge.CreateAndAddBookmark(args[i], "set by the example", (int)bookmarkType, time, false);
+        titles[bridge.CreateAndAddBookmark(args[i], "set by the example", (int)bookmarkType, time, false)] = args[i];
       }
-      int yielded = 0;
+      List<string> yielded = new List<string>();
       foreach (IMDMeasurementBookmark bookmark in component) {
-        yielded++;
+        yielded.Add(titles[bookmark]);
       }
-      Console.WriteLine("Count {0}, foreach yields {1}, IDSMeasurementBookmarks.Count {2}", component.Count, yielded, ((IDSMeasurementBookmarks)component).Count);
+      Console.WriteLine("Count {0}, IDSMeasurementBookmarks.Count {1}, foreach yields {2}", component.Count, ((IDSMeasurementBookmarks)component).Count, string.Join(", ", yielded));
       Try("Item past the end", () => component.Item(component.Count));
       IMDMeasurementBookmark moved = component.Item(0);
       component.Remove(0);

@@ -9,6 +9,17 @@ namespace torneTec.MeasureDataManagementInternalLib.Tests {
   using Xunit;
   
   public class ComponentTests {
+    
+    /// <summary>
+    /// A site whose pane shows text only.
+    /// </summary>
+    public class TextPaneSite : IMDComponentComBridgeSite, IMDStatusBarPaneBridge {
+      public string Text;
+      public void SetText(string bstrText) { Text = bstrText; }
+      public void SetTextColor(int color) { }
+      public void SetBackgroundColor(int color) { }
+    }
+    
     readonly Site site = new Site();
     readonly MeasureDataManagementClass component = new MeasureDataManagementClass();
     
@@ -40,6 +51,11 @@ namespace torneTec.MeasureDataManagementInternalLib.Tests {
       Assert.Null(site.Text);
       MeasureDataManagementClass withoutSite = new MeasureDataManagementClass();
       Assert.Equal(0, withoutSite.InsertGUIElements());
+      TextPaneSite textPaneSite = new TextPaneSite();
+      other.SetSite(textPaneSite);
+      Assert.Equal(1, other.InsertGUIElements());
+      other.OpenMeasurement(File("text.dat", "1"));
+      Assert.Equal("text.dat", textPaneSite.Text);
     }
     
     [Fact]

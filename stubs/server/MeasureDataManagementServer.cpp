@@ -291,6 +291,7 @@ struct Enumerator final : IEnumVARIANT {
     return answer(out, iid == IID_IUnknown || iid == IID_IEnumVARIANT ? this : nullptr);
   }
   HRESULT Next(ULONG count, VARIANT* out, ULONG* fetched) override {
+    trace("Enumerator: Next(%u)", count);
     ULONG n = 0;
     for (; n < count && position < items.size(); n++, position++) {
       memset(&out[n], 0, sizeof(VARIANT));
@@ -301,9 +302,10 @@ struct Enumerator final : IEnumVARIANT {
     if (fetched) *fetched = n;
     return n == count ? S_OK : S_FALSE;
   }
-  HRESULT Skip(ULONG count) override { position += count; return position <= items.size() ? S_OK : S_FALSE; }
-  HRESULT Reset() override { position = 0; return S_OK; }
+  HRESULT Skip(ULONG count) override { trace("Enumerator: Skip(%u)", count); position += count; return position <= items.size() ? S_OK : S_FALSE; }
+  HRESULT Reset() override { trace("Enumerator: Reset()"); position = 0; return S_OK; }
   HRESULT Clone(IEnumVARIANT** out) override {
+    trace("Enumerator: Clone()");
     Enumerator* e = new Enumerator(items);
     e->position = position;
     *out = e;
@@ -372,8 +374,8 @@ struct ConnectionPoint final : IConnectionPoint {
   HRESULT QueryInterface(REFIID iid, void** out) override {
     return answer(out, iid == IID_IUnknown || iid == IID_IConnectionPoint ? this : nullptr);
   }
-  HRESULT GetConnectionInterface(GUID* iid) override { *iid = IID_IMDMeasurementChangedEvents; return S_OK; }
-  HRESULT GetConnectionPointContainer(IUnknown** out) override { return answer((void**)out, container); }
+  HRESULT GetConnectionInterface(GUID* iid) override { trace("GetConnectionInterface()"); *iid = IID_IMDMeasurementChangedEvents; return S_OK; }
+  HRESULT GetConnectionPointContainer(IUnknown** out) override { trace("GetConnectionPointContainer()"); return answer((void**)out, container); }
   HRESULT Advise(IUnknown* sink, uint32_t* cookie) override {
     IMDMeasurementChangedEvents* events = nullptr;
     if (!sink || sink->QueryInterface(IID_IMDMeasurementChangedEvents, (void**)&events) != S_OK) return CONNECT_E_CANNOTCONNECT;
@@ -389,7 +391,7 @@ struct ConnectionPoint final : IConnectionPoint {
     sinks.erase(it);
     return S_OK;
   }
-  HRESULT EnumConnections(void**) override { return E_NOTIMPL; }
+  HRESULT EnumConnections(void**) override { trace("EnumConnections()"); return E_NOTIMPL; }
   void Raise(bool rangeChanged, int index) {
     for (auto& sink : sinks) {
       if (rangeChanged) sink.second->OnRangeChanged(index);
@@ -716,7 +718,7 @@ struct Component final : IMDComponentComBridge, IMDMeasurementBookmarks, IMDMeas
   }
 
   // IConnectionPointContainer
-  HRESULT EnumConnectionPoints(void**) override { return E_NOTIMPL; }
+  HRESULT EnumConnectionPoints(void**) override { trace("EnumConnectionPoints()"); return E_NOTIMPL; }
   HRESULT FindConnectionPoint(REFIID iid, IConnectionPoint** out) override {
     trace("FindConnectionPoint(%08X-...)", iid.a);
     *out = nullptr;

@@ -426,7 +426,8 @@ struct Component final : IMDComponentComBridge, IMDMeasurementBookmarks, IMDMeas
   }
 
   Measurement* Find(BSTR name) {
-    for (Measurement* m : measurements) if (m->name == str(name)) return m;
+    std::string wanted = str(name);
+    for (Measurement* m : measurements) if (m->name == wanted) return m;
     return nullptr;
   }
   int IndexOf(Measurement* m) {
@@ -592,8 +593,9 @@ struct Component final : IMDComponentComBridge, IMDMeasurementBookmarks, IMDMeas
     std::string file = str(fileName);
     trace("RemoveVariable('%s', '%s', '%s')", file.c_str(), str(platformName).c_str(), str(variablePath).c_str());
     char full[PATH_MAX];
+    if (!realpath(file.c_str(), full)) return E_INVALIDARG;
     for (Measurement* m : measurements) {
-      if (realpath(file.c_str(), full) && m->path == full) {
+      if (m->path == full) {
         Changed(m, true);
         return S_OK;
       }

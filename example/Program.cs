@@ -66,7 +66,7 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       Site site = new Site();
       MeasureDataManagementClass component = new MeasureDataManagementClass();
       
-      // J1 component lifecycle, J2 commands, J3 bookmark-type settings
+      // Component lifecycle, commands, bookmark-type settings
       component.SetSite(site);
       Try("ExecuteCommand before Connect", () => component.ExecuteCommand(commandId));
       component.Connect();
@@ -84,7 +84,7 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       component.GetBookmarkTypeState(bookmarkType, out typeName, out recording, out visualization);
       Console.WriteLine("{0}: recording {1}, visualization {2}", typeName, recording, visualization);
       
-      // J9 measurement-changed events
+      // Measurement-changed events
       IMDMeasurementChangedEvents_Event events = EventsOf<IMDMeasurementChangedEvents_Event>(component);
       IMDMeasurementChangedEvents_OnRangeChangedEventHandler onRange = index => Console.WriteLine("event OnRangeChanged({0})", index);
       IMDMeasurementChangedEvents_OnPropertyChangedEventHandler onProperty = index => Console.WriteLine("event OnPropertyChanged({0})", index);
@@ -92,7 +92,7 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       events.OnPropertyChanged += onProperty;
       events.OnRangeChanged -= index => Console.WriteLine("never added");
       
-      // J4 measurements, J5 experiment, J7 variables, J6 save and export, J8 time cursor
+      // Measurements, experiment, variables, save and export, time cursor
       Try("OpenMeasurement of a missing file", () => component.OpenMeasurement(args[2] + ".missing"));
       component.OpenMeasurement(args[2]);
       component.OpenMeasurement(args[3]);
@@ -114,7 +114,7 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       component.AddSaveDisplayedDataFile(args[3], new StorageInformation());
       component.OnNewTimeCursorPosition(time);
       
-      // J10 bookmark collection, J11 selection, J12 bookmarks bridge, on the measurement opened last
+      // Bookmark collection, selection, bookmarks bridge, on the measurement opened last
       IMDBookmarksBridge bridge = (IMDBookmarksBridge)component;
       bridge.ResetBookmarkCounter();
       Dictionary<object, string> titles = new Dictionary<object, string>();
@@ -154,7 +154,7 @@ namespace torneTec.MeasureDataManagementInternalLib.Example {
       ((IDisposable)events).Dispose();
       ((IDisposable)EventsOf<_MeasureDataManagementEvents_Event>(component)).Dispose();
       
-      // J13 measuring and recording, J14 recording options
+      // Measuring and recording, recording options
       DSMeasurementMC3Class mc3 = new DSMeasurementMC3Class();
       mc3.put_PreTrigger(double.Parse(args[6]));
       mc3.put_PostTrigger(double.Parse(args[7]));

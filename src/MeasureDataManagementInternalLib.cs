@@ -37,10 +37,9 @@ internal sealed partial class _MeasureDataManagementEvents_EventProvider: _Measu
 	private void Init()
 	{
 		System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
-		// Identifies the outgoing event interface whose connection point is looked up. The bytes
-		// follow the Guid(byte[]) layout, so the first three groups are little-endian.
-		Guid g__ = new Guid(new byte[] {0xCC, 0x32, 0x04, 0xC7, 0x29, 0x3D, 0x98, 0x47, 0xA6, 0x26, 0x8F, 0xBB, 0x02, 0x00, 0x9D, 0xAD});
-		((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) m_wkConnectionPointContainer.Target).FindConnectionPoint(ref g__, out tmp);
+		// Identifies the outgoing event interface whose connection point is looked up.
+		Guid tmpGuid = typeof(_MeasureDataManagementEvents).GUID;
+		((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) m_wkConnectionPointContainer.Target).FindConnectionPoint(ref tmpGuid, out tmp);
 		// FindConnectionPoint reports a missing connection point through its HRESULT, so reaching
 		// this line means tmp was filled.
 		m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) tmp;

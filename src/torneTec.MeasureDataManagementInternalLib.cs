@@ -56,23 +56,7 @@ namespace torneTec.MeasureDataManagementInternalLib {
     /// </summary>
     private void Init() {
       System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
-      System.Guid tmpGuid = new System.Guid(new byte[] {
-              167,
-              166,
-              16,
-              122,
-              10,
-              234,
-              52,
-              64,
-              186,
-              99,
-              153,
-              62,
-              118,
-              80,
-              216,
-              163});
+      System.Guid tmpGuid = typeof(IMDMeasurementChangedEvents).GUID;
       System.Runtime.InteropServices.ComTypes.IConnectionPointContainer tmpCPC = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(this.m_wkConnectionPointContainer.Target));
       tmpCPC.FindConnectionPoint(ref tmpGuid, out tmp);
       this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmp));

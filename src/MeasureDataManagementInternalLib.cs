@@ -36,13 +36,11 @@ internal sealed partial class _MeasureDataManagementEvents_EventProvider: _Measu
 	private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 	private void Init()
 	{
-		System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
 		// Identifies the outgoing event interface whose connection point is looked up.
 		Guid tmpGuid = typeof(_MeasureDataManagementEvents).GUID;
-		((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) m_wkConnectionPointContainer.Target).FindConnectionPoint(ref tmpGuid, out tmp);
-		// FindConnectionPoint reports a missing connection point through its HRESULT, so reaching
-		// this line means tmp was filled.
-		m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) tmp;
+		// FindConnectionPoint reports a missing connection point through its HRESULT, so on return
+		// m_ConnectionPoint is filled.
+		((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) m_wkConnectionPointContainer.Target).FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
 		// A fresh list of sink helpers starts with each Init, so subscriptions made before it are
 		// not carried over.
 		m_aEventSinkHelpers = new System.Collections.ArrayList();

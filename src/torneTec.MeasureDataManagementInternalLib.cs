@@ -55,11 +55,8 @@ namespace torneTec.MeasureDataManagementInternalLib {
     /// interface ID and starts an empty sink list.
     /// </summary>
     private void Init() {
-      System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
       System.Guid tmpGuid = typeof(IMDMeasurementChangedEvents).GUID;
-      System.Runtime.InteropServices.ComTypes.IConnectionPointContainer tmpCPC = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(this.m_wkConnectionPointContainer.Target));
-      tmpCPC.FindConnectionPoint(ref tmpGuid, out tmp);
-      this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmp));
+      ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(this.m_wkConnectionPointContainer.Target)).FindConnectionPoint(ref tmpGuid, out this.m_ConnectionPoint);
       this.m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     

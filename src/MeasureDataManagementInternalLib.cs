@@ -242,7 +242,7 @@ public interface IMDComponentComBridge
     
   
   void OnBookmarkAdded([In,MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]
-  torneTec.DSMDMInterfacesLib.IMDMeasurementBookmark spimeaboBookmark, [In]
+  torneTec.DSMDMInterfacesLib.IMDMeasurementBookmark piBookmark, [In]
   int lIndex);
     
   

@@ -228,7 +228,7 @@ namespace torneTec.MeasureDataManagementInternalLib {
     public virtual extern void SelectBookmark([In] int lMeasurementIndex, [In] int lBookmarkIndex);
     
     [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-    public virtual extern void OnBookmarkAdded([In] [MarshalAs(UnmanagedType.Interface)] torneTec.DSMDMInterfacesLib.IMDMeasurementBookmark spimeaboBookmark, [In] int lIndex);
+    public virtual extern void OnBookmarkAdded([In] [MarshalAs(UnmanagedType.Interface)] torneTec.DSMDMInterfacesLib.IMDMeasurementBookmark piBookmark, [In] int lIndex);
     
     /// <summary>
     /// The int array is marshaled as a SAFEARRAY by default, since no MarshalAs overrides it.
